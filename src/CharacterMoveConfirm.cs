@@ -2,16 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.InputSystem;
 
-/// <summary>
-/// Center is only the starting side; nothing sets it back, and Confirm ignores it.
-/// </summary>
-public enum StageSide
-{
-    Left,
-    Center,
-    Right
-};
-
 public class CharacterMoveConfirm : MonoBehaviour
 {
     private PlayerControlActions inputActions;
