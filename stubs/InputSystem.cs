@@ -24,7 +24,8 @@ namespace UnityEngine.InputSystem
     public class InputActionMap
     {
         internal InputActionAsset asset;
-        internal bool enabled;
+
+        public bool enabled { get; private set; }
 
         public InputAction AddAction(string name, string binding = null)
         {
