@@ -75,7 +75,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
 
         public bool CompareTag(string tag) => gameObject.tag == tag;
 
@@ -334,7 +334,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         A,
         K,
         L,

@@ -59,7 +59,7 @@ public class StageTests
         Host.RunFrames(2.1f);
     }
 
-    private void Enter(string side)
+    private void StartMinigame(string side)
     {
         ToStage();
         Key(side);
@@ -107,7 +107,6 @@ public class StageTests
         Assert.All(gm.audioManager.music, m => Assert.True(m.isPlaying));
         Assert.False(gm.audioManager.crowdNoises.isPlaying);
         Assert.Equal(-0.5f, Offset, 3);
-        Assert.Equal(new Vector3(20f, 15f, 0f), gm.tecladoMinijuego.transform.position);
         Assert.True(gm.inputActions.Stage.Get().enabled);
         Assert.True(gm.canMinigame);
     }
@@ -132,7 +131,7 @@ public class StageTests
     [Fact]
     public void EnterStartsTheMinigameOfTheSide()
     {
-        Enter("leftArrow");
+        StartMinigame("leftArrow");
         Host.RunFrames(1f);
         Assert.Equal(GameState.GUITARRA, gm.currentGameState);
         Assert.Equal((20, 0), (gm.camaraGuitarra.m_Priority, gm.camaraTeclado.m_Priority));
@@ -141,7 +140,7 @@ public class StageTests
         Assert.True(gm.inputActions.Guitarra.Get().enabled && gm.inputActions.Teclado.Get().enabled);
 
         Boot();
-        Enter("rightArrow");
+        StartMinigame("rightArrow");
         Host.RunFrames(1f);
         Assert.Equal(GameState.TECLADO, gm.currentGameState);
         Assert.Equal((0, 20), (gm.camaraGuitarra.m_Priority, gm.camaraTeclado.m_Priority));
@@ -151,11 +150,14 @@ public class StageTests
     }
 
     [Fact]
-    public void EscapeLeavesTheMinigame()
+    public void EscapeLeavesTheMinigameAndRaisesItsProp()
     {
-        Enter("rightArrow");
+        StartMinigame("rightArrow");
+        Host.RunFrames(1f);
         Key("escape");
         Assert.Equal(GameState.STAGE, gm.currentGameState);
+        Host.RunFrames(1f);
+        Assert.Equal(new Vector3(20f, 15f, 0f), gm.tecladoMinijuego.transform.position);
     }
 
     [Fact]
@@ -164,7 +166,7 @@ public class StageTests
         Transform holder = gm.tecladoMinijuego.transform.GetComponentsInChildren<NoteScroller>()[0].transform;
         Host.RunFrames(1f);
         Assert.Equal(0f, holder.localPosition.y);
-        Enter("rightArrow");
+        StartMinigame("rightArrow");
         float y = holder.localPosition.y;
         Host.RunFrames(1f);
         Assert.Equal(y - 1.5f, holder.localPosition.y, 3);
@@ -181,7 +183,7 @@ public class StageTests
     [Fact]
     public void PianoKeysShowThePressedSpriteWhileHeld()
     {
-        Enter("rightArrow");
+        StartMinigame("rightArrow");
         PianoKeyController[] keys = gm.tecladoMinijuego.transform.GetComponentsInChildren<PianoKeyController>();
         Host.Press("<Keyboard>/k");
         Host.RunFrame();
@@ -194,7 +196,7 @@ public class StageTests
     [Fact]
     public void MissingNotesLosesThenReloadsTheMenu()
     {
-        Enter("rightArrow");
+        StartMinigame("rightArrow");
         RunUntil(() => gm.scoreManager.currentStage == ScoreStages.LOST);
         Host.RunFrames(1f);
         Assert.All(gm.personajes, p => Assert.Equal(p.m_Position, p.transform.position));
@@ -210,7 +212,7 @@ public class StageTests
     [Fact]
     public void TheLastNotePassingWins()
     {
-        Enter("rightArrow");
+        StartMinigame("rightArrow");
         gm.scoreManager.AddHealth(50);
         NoteObject last = Notes.Single(n => n.gameObject.name == "Last_Note");
         RunUntil(() => !last);
@@ -226,11 +228,13 @@ public class StageTests
         Play("Intro");
         RunUntil(() => gm.alertaOverlay.alpha == 1f);
         Assert.Equal("ALERTA SIGUE EL TECLADO", gm.textoAlerta.text);
+        Assert.Equal(GameState.TECLADO, gm.wantedGameState);
         Key("rightArrow");
         Key("enter");
         Assert.Equal(0f, gm.alertaOverlay.alpha);
         RunUntil(() => gm.alertaOverlay.alpha == 1f);
         Assert.Equal("ALERTA SIGUE EL ACORDEON", gm.textoAlerta.text);
+        Assert.Equal(GameState.GUITARRA, gm.wantedGameState);
         Key("escape");
         Key("leftArrow");
         Key("enter");
@@ -264,7 +268,7 @@ public class StageTests
         Console.SetOut(log);
         try
         {
-            Enter("leftArrow");
+            StartMinigame("leftArrow");
             Key("a");
             Key("s");
             Host.SetStick("<Gamepad>/leftStick", new Vector2(0.5f, -1f));
@@ -345,7 +349,7 @@ public class StageTests
         NoteObject LongNote()
         {
             Boot();
-            Enter("rightArrow");
+            StartMinigame("rightArrow");
             NoteObject note = Notes.Single(n => n.noteType == "Long");
             RunUntil(() => note.presionable);
             Assert.Equal(40, gm.scoreManager.health);
@@ -375,7 +379,7 @@ public class StageTests
     [Fact]
     public void KeysWithoutTheirNoteInTheActivatorChangeNothing()
     {
-        Enter("rightArrow");
+        StartMinigame("rightArrow");
         Key("a");
         NoteObject first = Notes[0];
         RunUntil(() => first.presionable);
@@ -395,18 +399,18 @@ public class StageTests
     [Fact]
     public void AlertsForOtherNamesOrThePlayedInstrumentOnlyShowTheOverlay()
     {
-        gm.AlertaToggle(true, "bateria");
-        Assert.Equal(1f, gm.alertaOverlay.alpha);
-        Assert.Null(gm.textoAlerta.text);
-        gm.AlertaToggle(false, "bateria");
-        Assert.Equal(0f, gm.alertaOverlay.alpha);
-
-        Enter("rightArrow");
-        string shown = gm.textoAlerta.text;
-        gm.AlertaToggle(true, "teclado");
-        Assert.Equal(1f, gm.alertaOverlay.alpha);
-        Assert.Equal(shown, gm.textoAlerta.text);
+        StartMinigame("rightArrow");
         Assert.Equal(GameState.MAINMENU, gm.wantedGameState);
+        string shown = gm.textoAlerta.text;
+        foreach (string inst in new[] { "bateria", "teclado" })
+        {
+            gm.AlertaToggle(false, inst);
+            Assert.Equal(0f, gm.alertaOverlay.alpha);
+            gm.AlertaToggle(true, inst);
+            Assert.Equal(1f, gm.alertaOverlay.alpha);
+            Assert.Equal(shown, gm.textoAlerta.text);
+            Assert.Equal(GameState.MAINMENU, gm.wantedGameState);
+        }
     }
 
     [Fact]
