@@ -51,6 +51,15 @@ public class CharacterMoveConfirm : MonoBehaviour
         inputActions.Teclado.Exit.started += ExitMinigame;
     }
 
+    private void OnDisable()
+    {
+        inputActions.Stage.StageRight.started -= MoveCharaTowards;
+        inputActions.Stage.StageLeft.started -= MoveCharaTowards;
+        inputActions.Stage.Confirm.started -= ConfirmMinigame;
+        inputActions.Guitarra.Exit.started -= ExitMinigame;
+        inputActions.Teclado.Exit.started -= ExitMinigame;
+    }
+
     public void ExitMinigame(InputAction.CallbackContext ctx)
     {
         switch (GameManager.Instance.currentGameState)

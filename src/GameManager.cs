@@ -74,8 +74,8 @@ public class GameManager : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// The first instance is kept across scene loads. A later duplicate is destroyed, but Destroy
-    /// is deferred to the end of the frame, so the rest of this method still runs for it.
+    /// The first instance is kept across scene loads. A later duplicate is destroyed and goes no
+    /// further, so it neither switches state nor subscribes.
     /// </summary>
     protected void Awake()
     {
@@ -87,6 +87,7 @@ public class GameManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
         
         inputActions = new PlayerControlActions();
@@ -128,8 +129,11 @@ public class GameManager : MonoBehaviour
 
     public void OnDestroy()
     {
+        if (Instance == this)
+        {
             inputActions.Dispose();
             Instance = null;
+        }
     }
     /// <summary>
     /// Turning the alert on always shows the overlay. The text and wanted state change only for

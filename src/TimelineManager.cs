@@ -42,6 +42,8 @@ public class TimelineManager : MonoBehaviour
 
     public void OnDisable()
     {
+        timelinePlayer.played -= TimelinePlayer_played;
+        timelinePlayer.stopped -= TimelinePlayer_stopped;
     }
 
     public void Play(string n)

@@ -85,6 +85,12 @@ public class StageTests
         gm.cameraOffset = 0.25f;
         Host.RunFrame();
         Assert.Equal(0.25f, Offset);
+
+        // Loaded again while the kept manager lives: the scene's new manager is a duplicate.
+        UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("StageScene");
+        Host.RunFrames(0.1f);
+        Assert.Same(gm, GameManager.Instance);
+        Assert.True(gm.inputActions.UI.Get().enabled);
     }
 
     [Fact]
