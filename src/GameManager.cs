@@ -99,7 +99,7 @@ public class GameManager : MonoBehaviour
         {
             this.SwitchGameState(currentGameState);
         }
-        this.scoreManager .OnStageChange.AddListener(GameOverRoutine);
+        this.scoreManager.OnStageChange.AddListener(GameOverRoutine);
 
         // These loads replace whatever was assigned in the inspector for these two fields.
         alienCameraTex = Resources.Load<RenderTexture>("AlienCamera");
@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour
         this.teclado_mPosition = this.tecladoMinijuego.transform.position;
         this.teclado_upPosition = this.teclado_mPosition + upOffset;
 
-        this.guitarra_mPosition = this.guitarraMinijuego .transform.position;
+        this.guitarra_mPosition = this.guitarraMinijuego.transform.position;
         this.guitarra_upPosition = this.guitarra_mPosition + upOffset;
 
         this.guitarraMinijuego.transform.position = this.guitarra_upPosition;
@@ -371,7 +371,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void GameOverRoutine(ScoreStages s)
     {
-        if (s == ScoreStages.LOST )
+        if (s == ScoreStages.LOST)
         {
             StartCoroutine(GameOverCoroutine());
          
