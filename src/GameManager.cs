@@ -384,9 +384,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private IEnumerator GameOverCoroutine()
     {
-        foreach (CharacterMoveConfirm w in this.personajes)
+        foreach (CharacterMoveConfirm personaje in this.personajes)
         {
-            StartCoroutine(w.MoveCharacter(w.m_Position, w.timeAnimation));
+            StartCoroutine(personaje.MoveCharacter(personaje.m_Position, personaje.timeAnimation));
         }
         yield return new WaitForSeconds(2f);
 
